@@ -1,0 +1,11 @@
+using ValviTec.Core.ViewModel;
+
+namespace FP.Core.ViewModel.SectionsViewModel
+{
+    /// <summary>
+    /// Common base for section view models; adds no members to ViewModelBase.
+    /// </summary>
+    public class SectionViewModelBase : ViewModelBase
+    {
+    }
+}

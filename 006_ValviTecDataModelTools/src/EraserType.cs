@@ -1,0 +1,14 @@
+namespace ValviTec.Data.Model.Tools
+{
+    /// <summary>
+    /// Eraser size choices; Custom and Stroke sit beside the three fixed sizes.
+    /// </summary>
+    public enum EraserType
+    {
+        Small,
+        Medium,
+        Large,
+        Custom,
+        Stroke
+    }
+}
