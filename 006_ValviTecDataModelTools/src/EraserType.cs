@@ -1,7 +1,8 @@
 namespace ValviTec.Data.Model.Tools
 {
     /// <summary>
-    /// Eraser size choices; Custom and Stroke sit beside the three fixed sizes.
+    /// Eraser size choices; Custom, and the Stroke and Point
+    /// eraser modes, sit beside the three fixed sizes.
     /// </summary>
     public enum EraserType
     {
@@ -9,6 +10,7 @@ namespace ValviTec.Data.Model.Tools
         Medium,
         Large,
         Custom,
-        Stroke
+        Stroke,
+        Point
     }
 }

@@ -1,11 +1,11 @@
 namespace ValviTec.Data.Model.Tools
 {
     /// <summary>
-    /// Selects which adjustment step applies: the small or the large factor.
+    /// Selects which adjustment step applies: the normal or the large factor.
     /// </summary>
     public enum SteppingFactorType
     {
-        Small,
+        Normal,
         Large
     }
 }

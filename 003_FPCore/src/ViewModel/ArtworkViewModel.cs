@@ -94,7 +94,7 @@ namespace FP.Core.ViewModel
         {
             // FullPath and IsModified change only after the save returns, so if the save throws
             // the artwork stays marked modified under its old path.
-            FileHandler.Save(fileName, this.Artwork.Strokes, SaveFormat.XMLFormat);
+            FileHandler.Save(fileName, this.Artwork.Strokes, SaveFormat.Isf);
             this.Artwork.FullPath = fileName;
             this.Artwork.IsModified = false;
             return true;
@@ -134,7 +134,7 @@ namespace FP.Core.ViewModel
             DrawingContext _drawingContext = _drawingVisual.RenderOpen();
             using (_drawingContext)
             {
-                if (exportFormat != ExportFormat.PNG) // If PNG add transparent pixels
+                if (exportFormat != ExportFormat.PngWithTransparency) // PNG with transparency keeps transparent pixels
                 {
                     // Painted before the visual so the ink is drawn on top of the canvas
                     // background.

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Input;
 using ValviTec.Core.Command;
-using ValviTec.Core.Messaging;
 using ValviTec.Core.ViewModel;
 using FP.Core.ViewModel.SectionsViewModel;
 
