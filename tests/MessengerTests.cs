@@ -39,6 +39,17 @@ namespace Tests
         }
 
         [Fact]
+        public void RegisteringAnotherParameterTypeThrows()
+        {
+            messenger.Register<int>("typed", p => calls.Add("int"));
+            messenger.Register("plain", () => calls.Add("plain"));
+
+            Assert.Throws<ArgumentException>(() => messenger.Register<string>("typed", p => calls.Add("string")));
+            Assert.Throws<TargetParameterCountException>(() => messenger.Register("typed", () => calls.Add("none")));
+            Assert.Throws<TargetParameterCountException>(() => messenger.Register<int>("plain", p => calls.Add("int")));
+        }
+
+        [Fact]
         public void EmptyMessageNameThrows()
         {
             Assert.Throws<ArgumentException>(() => messenger.Register("", () => calls.Add("never")));

@@ -77,6 +77,8 @@ namespace FP.Core
                 throw new ArgumentNullException("callback must not be null");
             }
 
+            VerifyMessageType(message, parameterType);
+
             // Target and Method are stored apart from the delegate so the messenger keeps no
             // strong reference to the subscriber. Target is null for a static method.
             subscriptionStore.AddSubscriber(message, callback.Target, callback.Method, parameterType);

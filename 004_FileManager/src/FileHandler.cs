@@ -104,10 +104,10 @@ namespace FileManager
 				}
 				catch (ArgumentException ex)
 				{
-					// Only a stream the ink decoder rejects, reported under this parameter name,
-					// becomes InvalidFileFormatException. Any other ArgumentException is swallowed
-					// and the method returns null.
-					if (ex.ParamName == "streamToSaveTo")
+					// StrokeCollection(Stream) reports a stream it cannot decode, and an empty one,
+					// under the parameter name "stream"; that becomes InvalidFileFormatException.
+					// Any other ArgumentException is swallowed and the method returns null.
+					if (ex.ParamName == "stream")
 					{
 						throw new InvalidFileFormatException("Invalid file format. StrokeCollection text: " + ex.Message, ex);
 					}

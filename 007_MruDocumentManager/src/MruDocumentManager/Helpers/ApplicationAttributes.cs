@@ -16,10 +16,10 @@ namespace MruDocumentManager.Helpers
             // Must be assigned before the attribute reads below, which all return null while this
             // is still null.
             assembly = Assembly.GetEntryAssembly();
-            title = GetAttributeValue("AssemblyTitle");
-            companyName = GetAttributeValue("AssemblyCompany");
-            copyright = GetAttributeValue("AssemblyCopyright");
-            productName = GetAttributeValue("AssemblyProduct");
+            title = GetAttributeValue("Title");
+            companyName = GetAttributeValue("Company");
+            copyright = GetAttributeValue("Copyright");
+            productName = GetAttributeValue("Product");
             version = GetAssemblyVersion();
         }
 
@@ -58,9 +58,8 @@ namespace MruDocumentManager.Helpers
         {
             if (assembly != null)
             {
-                // Matches any attribute that has a property with the given name, so
-                // "AssemblyTitle" finds nothing unless some attribute type defines a property of
-                // exactly that name. The first match wins.
+                // Matches any attribute that has a property with the given name, such as the
+                // Title of AssemblyTitleAttribute. The first match wins.
                 var attribute = assembly.GetCustomAttributes(false)
                   .Where(x => x.GetType().GetProperty(propertyName) != null)
                   .Select(x => x.GetType().GetProperty(propertyName).GetValue(x, null))
