@@ -34,5 +34,10 @@ namespace FileManager
         /// Export to GIF.
         /// </summary>
         Gif,
+
+        /// <summary>
+        /// Export to TIFF.
+        /// </summary>
+        Tiff,
     }
 }

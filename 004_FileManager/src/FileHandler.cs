@@ -190,6 +190,9 @@ namespace FileManager
 			case ExportFormat.Gif:
 				FileHandler.SaveBitmapSource(fileName, bitmapSource, new GifBitmapEncoder());
 				return;
+			case ExportFormat.Tiff:
+				FileHandler.SaveBitmapSource(fileName, bitmapSource, new TiffBitmapEncoder());
+				return;
 			}
 		}
 	}

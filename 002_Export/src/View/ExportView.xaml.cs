@@ -130,11 +130,11 @@ namespace Export.View
                 // leaves the previous format in place.
                 switch (dlg.FilterIndex)
                 {
-                    case 1: ExportViewModel.ExportFormat = FileManager.ExportFormat.BMP; break;
-                    case 2: ExportViewModel.ExportFormat = FileManager.ExportFormat.JPG; break;
-                    case 3: ExportViewModel.ExportFormat = FileManager.ExportFormat.PNG; break;
-                    case 4: ExportViewModel.ExportFormat = FileManager.ExportFormat.TIFF; break;
-                    case 5: ExportViewModel.ExportFormat = FileManager.ExportFormat.GIF; break;
+                    case 1: ExportViewModel.ExportFormat = FileManager.ExportFormat.Bmp; break;
+                    case 2: ExportViewModel.ExportFormat = FileManager.ExportFormat.Jpeg; break;
+                    case 3: ExportViewModel.ExportFormat = FileManager.ExportFormat.Png; break;
+                    case 4: ExportViewModel.ExportFormat = FileManager.ExportFormat.Tiff; break;
+                    case 5: ExportViewModel.ExportFormat = FileManager.ExportFormat.Gif; break;
                     default: break;
                 }
             }

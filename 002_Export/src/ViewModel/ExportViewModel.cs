@@ -1,7 +1,8 @@
-using Export.Command;
+using ValviTec.Core.Command;
 using Export.Control;
 using Export.Helper;
 using FileManager;
+using Messenger = FP.Core.Messenger;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -176,7 +177,7 @@ namespace Export.ViewModel
         {
             // Only PNG is reported as transparent here, although the GIF path also exports on a
             // transparent margin.
-            get { return ExportFormat == ExportFormat.PNG; }
+            get { return ExportFormat == ExportFormat.Png; }
         }
 
         public CropState CropState
@@ -455,7 +456,7 @@ namespace Export.ViewModel
             {
                 // GIF re-renders on a transparent margin; the same rectangle fits because the size
                 // depends only on the strokes.
-                if (ExportFormat == ExportFormat.GIF)
+                if (ExportFormat == ExportFormat.Gif)
                 {
                     System.Windows.Controls.Image transparentImage = new System.Windows.Controls.Image();
                     transparentImage.Source = CreateImageForCropping(true);

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Input;
+using Export.View;
+using Export.ViewModel;
+using FileManager;
+
+namespace ExportExample
+{
+    /// <summary>
+    /// Shows the export dialog for the ISF drawing named on the command line.
+    /// </summary>
+    public static class Program
+    {
+        [STAThread]
+        public static void Main(string[] args)
+        {
+            var window = new Window
+            {
+                Title = "Export",
+                Width = 640,
+                Height = 560,
+                Content = new ExportView(),
+                DataContext = new ExportViewModel(FileHandler.Open(args[0]), Path.GetFileNameWithoutExtension(args[0]))
+            };
+
+            // ExportView closes its window through ApplicationCommands.Close.
+            window.CommandBindings.Add(new CommandBinding(ApplicationCommands.Close, (sender, e) => window.Close()));
+            new Application().Run(window);
+        }
+    }
+}
