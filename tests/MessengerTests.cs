@@ -23,6 +23,7 @@ namespace Tests
 
             messenger.NotifyColleagues("plain");
             messenger.NotifyColleagues("withParameter", "x");
+            messenger.NotifyColleagues("unregistered");
 
             Assert.Equal(new[] { "first", "second", "one x", "two x" }, calls);
         }
@@ -50,9 +51,10 @@ namespace Tests
         }
 
         [Fact]
-        public void EmptyMessageNameThrows()
+        public void EmptyMessageNameOrMissingCallbackThrows()
         {
             Assert.Throws<ArgumentException>(() => messenger.Register("", () => calls.Add("never")));
+            Assert.Throws<ArgumentNullException>(() => messenger.Register("plain", null));
             Assert.Throws<ArgumentException>(() => messenger.NotifyColleagues(""));
             Assert.Throws<ArgumentException>(() => messenger.NotifyColleagues("", 1));
         }
