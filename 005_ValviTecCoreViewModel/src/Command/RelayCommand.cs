@@ -14,11 +14,6 @@ namespace ValviTec.Core.Command
 
         public RelayCommand(Action<object> execute, Predicate<object> canExecute)
         {
-            if (execute == null)
-            {
-                throw new ArgumentNullException("execute");
-            }
-
             _execute = execute;
             _canExecute = canExecute;
         }
