@@ -86,11 +86,11 @@ namespace DSControlLibrary
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(DSSliderExtended),
                 new FrameworkPropertyMetadata(typeof(DSSliderExtended)));
+            RegisterCommands();
         }
 
         public DSSliderExtended()
         {
-            RegisterCommands();
         }
 
         //Expose CurrentValue
@@ -364,9 +364,8 @@ namespace DSControlLibrary
         #region Register Commands
 
         /// <summary>
-        /// Class-level bindings are shared by every instance. Because this runs from the instance
-        /// constructor, every new control registers them again and replaces the static commands.
-        /// Key bindings set up earlier keep pointing at the older command objects.
+        /// Class-level bindings are shared by every instance, so they are registered once, from the
+        /// static constructor.
         /// </summary>
         private static void RegisterCommands()
         {
@@ -518,9 +517,7 @@ namespace DSControlLibrary
 
                     if (!string.IsNullOrEmpty(txtBox.SelectedText))
                     {
-                        // Replace swaps every occurrence of the selected text, not only the
-                        // selection itself.
-                        temptext = txtBox.Text.Replace(txtBox.SelectedText, origin);
+                        temptext = txtBox.Text.Remove(txtBox.SelectionStart, txtBox.SelectionLength).Insert(txtBox.SelectionStart, origin);
                     }
                     else
                     {
@@ -600,12 +597,6 @@ namespace DSControlLibrary
         {
             displayTextInvalid = 0;
 
-            if (e.Text == ".")
-            {
-                this.notKeyboardInput();
-                return;
-            }
-
             if (!validatePattern(e.Text))
             {
                 e.Handled = true;
@@ -628,7 +619,7 @@ namespace DSControlLibrary
             // entry and not just the new character.
             if (!String.IsNullOrEmpty(displayText.SelectedText))
             {
-                temptext = displayText.Text.Replace(displayText.SelectedText, e.Text);
+                temptext = displayText.Text.Remove(displayText.SelectionStart, displayText.SelectionLength).Insert(displayText.SelectionStart, e.Text);
             }
             else
             {
