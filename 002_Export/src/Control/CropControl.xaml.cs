@@ -146,6 +146,8 @@ namespace Export.Control
 
             double num7 = image.Height;
             double num8 = image.Width;
+            cropControl.ImageToCrop.Width = Double.NaN;
+            cropControl.ImageToCrop.Height = Double.NaN;
 
             if (image.Width > cropControl.ActualWidth && image.Height > cropControl.ActualHeight)
             {
@@ -426,7 +428,7 @@ namespace Export.Control
 
         private void OnImageSizeChanged(object sender, SizeChangedEventArgs e)
         {
-            if (!isToolSizeInitialized)
+            if (!isToolSizeInitialized || CropState == CropState.Idle)
             {
                 CropToolHeight = ImageToCrop.ActualHeight;
                 CropToolWidth = ImageToCrop.ActualWidth;
@@ -522,18 +524,19 @@ namespace Export.Control
             double top = CroppedAreaTop;
             double height = CroppedAreaHeight;
             double width = CroppedAreaWidth;
-            width = Image.Width * CroppedAreaWidth / CropToolWidth;
-            height = Image.Height * CroppedAreaHeight / CropToolHeight;
-            left = Image.Width * CroppedAreaLeft / CropToolWidth;
-            top = Image.Height * CroppedAreaTop / CropToolHeight;
+            BitmapSource bitmap = (BitmapSource)Image;
+            width = bitmap.PixelWidth * CroppedAreaWidth / CropToolWidth;
+            height = bitmap.PixelHeight * CroppedAreaHeight / CropToolHeight;
+            left = bitmap.PixelWidth * CroppedAreaLeft / CropToolWidth;
+            top = bitmap.PixelHeight * CroppedAreaTop / CropToolHeight;
             Int32Rect rect = new Int32Rect((Int32)left, (Int32)top, (Int32)width, (Int32)height);
-            if (rect.Width + rect.X > Image.Width)
+            if (rect.Width + rect.X > bitmap.PixelWidth)
             {
-                rect.Width = (Int32)Image.Width - rect.X;
+                rect.Width = bitmap.PixelWidth - rect.X;
             }
-            if (rect.Height + rect.Y > Image.Height)
+            if (rect.Height + rect.Y > bitmap.PixelHeight)
             {
-                rect.Height = (Int32)Image.Height - rect.Y;
+                rect.Height = bitmap.PixelHeight - rect.Y;
             }
             if (rect.Width <= 0)
             {
@@ -543,7 +546,7 @@ namespace Export.Control
             {
                 rect.Height = 1;
             }
-            return new CroppedBitmap((BitmapSource)Image, rect);
+            return new CroppedBitmap(bitmap, rect);
         }
 
         public void Reset()

@@ -77,7 +77,7 @@ namespace Export.View
             {
                 // Opens the file with the shell's associated program. If no program is registered,
                 // Win32Exception is raised and the file is selected in Explorer instead.
-                System.Diagnostics.Process.Start(this.ExportViewModel.ExportFileName);
+                System.Diagnostics.Process.Start(this.ExportViewModel.ExportFileName)?.Dispose();
             }
             catch(System.ComponentModel.Win32Exception)
             {
@@ -88,7 +88,7 @@ namespace Export.View
         private static void SelectFileInExplorer(string fileName)
         {
             // The path is quoted so that spaces in it do not split the /Select argument.
-            System.Diagnostics.Process.Start("explorer", "/Select,\"" + fileName + "\"");
+            System.Diagnostics.Process.Start("explorer", "/Select,\"" + fileName + "\"")?.Dispose();
         }
 
         public void ShowExportArworkDialog()
@@ -100,7 +100,7 @@ namespace Export.View
             if (string.IsNullOrEmpty(this.exportFileName))
             {
                 // Only the file name part is kept, and only on the first call; later calls reuse
-                // the stored value rather than the view model's value.
+                // the name last confirmed rather than the view model's value.
                 this.exportFileName = System.IO.Path.GetFileName(ExportViewModel.ExportFileName);
             }
             // Set filter for file extension and default file extension 
@@ -124,6 +124,7 @@ namespace Export.View
             {
                 // Save document 
                 ExportViewModel.ExportFileName = dlg.FileName;
+                this.exportFileName = System.IO.Path.GetFileName(dlg.FileName);
 
                 // FilterIndex is 1-based and follows the order the filter string is built in: BMP,
                 // JPG, PNG, TIF. Case 5 (GIF) has no matching filter entry, and any other index

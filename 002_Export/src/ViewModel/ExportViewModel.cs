@@ -175,8 +175,7 @@ namespace Export.ViewModel
 
         public bool IsTransparencySupported
         {
-            // Only PNG is reported as transparent here, although the GIF path also exports on a
-            // transparent margin.
+            // Only PNG is reported as transparent, and only PNG exports on a transparent margin.
             get { return ExportFormat == ExportFormat.Png; }
         }
 
@@ -454,9 +453,9 @@ namespace Export.ViewModel
 
             try
             {
-                // GIF re-renders on a transparent margin; the same rectangle fits because the size
-                // depends only on the strokes.
-                if (ExportFormat == ExportFormat.Gif)
+                // The transparent format re-renders on a transparent margin; the same rectangle fits
+                // because the size depends only on the strokes.
+                if (IsTransparencySupported)
                 {
                     System.Windows.Controls.Image transparentImage = new System.Windows.Controls.Image();
                     transparentImage.Source = CreateImageForCropping(true);
