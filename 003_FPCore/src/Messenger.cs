@@ -348,12 +348,12 @@ namespace FP.Core
                     {
                         return false;
                     }
-                }
 
-                // The first stored entry alone decides the message's type, and entries are not
-                // pruned here.
-                parameterType = subscriptions[0].MessageType;
-                return true;
+                    // The first stored entry alone decides the message's type, and entries are not
+                    // pruned here.
+                    parameterType = subscriptions[0].MessageType;
+                    return true;
+                }
             }
         }
 

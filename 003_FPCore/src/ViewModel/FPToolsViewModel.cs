@@ -29,7 +29,7 @@ namespace FP.Core.ViewModel
 
         public FPToolsViewModel(FPToolFactory factory) : base(factory)
         {
-            _isStrokeEraserSelected = true;
+            _isPointEraserSelected = true;
             _selectedEraserType = EraserType.Point;
         }
 

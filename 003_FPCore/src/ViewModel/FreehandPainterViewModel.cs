@@ -63,8 +63,8 @@ namespace FP.Core.ViewModel
 
         void OnArtworkModelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Only a Name change refreshes Title here.
-            if (e.PropertyName == "Name")
+            // Title shows the name and the modified mark, so a change of either refreshes it.
+            if (e.PropertyName == "Name" || e.PropertyName == "IsModified")
             {
                 OnPropertyChanged("Title");
             }
