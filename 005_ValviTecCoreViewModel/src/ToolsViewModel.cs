@@ -461,8 +461,8 @@ namespace ValviTec.Core.ViewModel
         }
 
         /// <summary>
-        /// A null type is ignored. Each comparison uses the tool instance's runtime type, so every
-        /// tool checked along the way must be non-null.
+        /// A null type is ignored. Each comparison uses the tool instance's runtime type; a tool the
+        /// factory did not make matches nothing.
         /// </summary>
         public virtual void SelectTool(Type toolType)
         {
@@ -471,23 +471,23 @@ namespace ValviTec.Core.ViewModel
                 return;
             }
 
-            if (toolType.FullName == this.BrushTool.GetType().ToString())
+            if (toolType.FullName == this.BrushTool?.GetType().ToString())
             {
                 this.SelectBrushTool();
             }
-            else if (toolType.FullName == this.HighlighterTool.GetType().ToString())
+            else if (toolType.FullName == this.HighlighterTool?.GetType().ToString())
             {
                 this.SelectHighlighterTool();
             }
-            else if (toolType.FullName == this.StrokeEraserTool.GetType().ToString())
+            else if (toolType.FullName == this.StrokeEraserTool?.GetType().ToString())
             {
                 this.SelectStrokeEraserTool();
             }
-            else if (toolType.FullName == this.PointEraserTool.GetType().ToString())
+            else if (toolType.FullName == this.PointEraserTool?.GetType().ToString())
             {
                 this.SelectPointEraserTool();
             }
-            else if (toolType.FullName == this.LassoSelectionTool.GetType().ToString())
+            else if (toolType.FullName == this.LassoSelectionTool?.GetType().ToString())
             {
                 this.SelectLassoSelectionTool();
             }
@@ -539,7 +539,6 @@ namespace ValviTec.Core.ViewModel
             // The highlighter uses a rectangular tip, and the brush resets it to an ellipse.
             this.SketchpadData.DrawingAttributes.StylusTip = StylusTip.Rectangle;
             this.SelectedTool = this.HighlighterTool;
-            this.SketchpadData.DrawingAttributes.IsHighlighter = false;
         }
 
         protected void SelectBrushTool()
@@ -847,6 +846,12 @@ namespace ValviTec.Core.ViewModel
             // The backing field is set directly, so the SelectedTool setter, its notifications and
             // its sketchpad updates do not run during construction.
             this._selectedTool = this.BrushTool;
+
+            // Without a brush there is no colour, opacity or size to start the ink with.
+            if (this.BrushTool == null)
+            {
+                return;
+            }
 
             // The initial ink colour takes its alpha from the brush opacity, in scRGB, so an
             // opacity of 0.5 gives strokes that are half transparent from the start.
