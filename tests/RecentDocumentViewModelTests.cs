@@ -129,9 +129,11 @@ namespace Tests
         {
             var command = new ValviTec.Core.Command.RelayCommand(o => { }, o => true);
             var longName = Path.Combine(Path.GetTempPath(), "pictures", "drawings", "of", "this", "year", "sketch.isf");
+            var shortFolders = Path.Combine(Path.GetPathRoot(Path.GetTempPath()), "this", "a", "year", "of", "old", "sketch.isf");
             viewModel.ICommand = command;
             viewModel.EnableMenuTextFormatting = true;
             viewModel.MaxPathLength = 24;
+            viewModel.InsertFile(shortFolders);
             viewModel.InsertFile(longName);
             viewModel.InsertFile(Document("b"));
 
@@ -143,6 +145,7 @@ namespace Tests
             Assert.Contains("...", documents[1].DisplayPath);
             Assert.EndsWith("sketch", documents[1].DisplayPath);
             Assert.True(documents[1].DisplayPath.Length <= viewModel.MaxPathLength);
+            Assert.True(documents[2].DisplayPath.Length <= viewModel.MaxPathLength);
         }
     }
 }

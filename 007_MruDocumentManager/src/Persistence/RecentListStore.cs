@@ -51,6 +51,7 @@ namespace Persistence
                 if (string.IsNullOrEmpty(documentPath)) break;
                 documents.Add(documentPath);
             }
+            key.Close();
             return documents;
         }
         public void AddRecentPath(string documentPath, int maxNumberOfDocuments)
@@ -58,8 +59,9 @@ namespace Persistence
             var key = Registry.CurrentUser.OpenSubKey(GetRegistryKeyPath());
             if (key == null)
             {
-                Registry.CurrentUser.CreateSubKey(GetRegistryKeyPath());
+                Registry.CurrentUser.CreateSubKey(GetRegistryKeyPath()).Close();
             }
+            key?.Close();
 
             // Opened again with write access, because the key from the first open is read-only.
             key = Registry.CurrentUser.OpenSubKey(GetRegistryKeyPath(), true);
@@ -83,6 +85,7 @@ namespace Persistence
             }
 
             key.SetValue(GetValueName(0), documentPath);
+            key.Close();
         }
         public void RemoveRecentPath(string documentPath, int maxNumberOfDocuments)
         {

@@ -197,7 +197,7 @@ namespace MruDocumentManager.ViewModel
 
                     if (indexFirst < indexLast)
                     {
-                        cchSize -= pathParts[++indexFirst].Length - 1;
+                        cchSize -= pathParts[indexFirst++].Length - 1;
                     }
 
                     // Stops when no folder is left to remove, even if the result is still too
