@@ -104,13 +104,10 @@ namespace FileManager
 				}
 				catch (ArgumentException ex)
 				{
-					// StrokeCollection(Stream) reports a stream it cannot decode, and an empty one,
-					// under the parameter name "stream"; that becomes InvalidFileFormatException.
-					// Any other ArgumentException is swallowed and the method returns null.
-					if (ex.ParamName == "stream")
-					{
-						throw new InvalidFileFormatException("Invalid file format. StrokeCollection text: " + ex.Message, ex);
-					}
+					// The file stream is readable and seekable, so StrokeCollection(Stream) rejects it
+					// only for content it cannot decode, whatever parameter name it reports; that
+					// becomes InvalidFileFormatException.
+					throw new InvalidFileFormatException("Invalid file format. StrokeCollection text: " + ex.Message, ex);
 				}
 				result = strokeCollection;
 			}
