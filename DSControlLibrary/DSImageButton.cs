@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -22,7 +21,6 @@ namespace DSControlLibrary
         public static readonly DependencyProperty ImageWidthProperty = DependencyProperty.Register("ImageWidth", typeof(double), typeof(DSImageButton), null);
         public static readonly DependencyProperty ImageHeightProperty = DependencyProperty.Register("ImageHeight", typeof(double), typeof(DSImageButton), null);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static DSImageButton()
         {
             // Makes WPF look up the theme style keyed to this type instead of the plain Button
@@ -31,7 +29,6 @@ namespace DSControlLibrary
             DefaultStyleKeyProperty.OverrideMetadata(typeof(DSImageButton), new FrameworkPropertyMetadata(typeof(DSImageButton)));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DSImageButton()
         {
         }
@@ -41,33 +38,25 @@ namespace DSControlLibrary
         /// </summary>
         public System.Windows.Media.Brush Image
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return (System.Windows.Media.Brush)GetValue(ImageProperty); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetValue(ImageProperty, value); }
         }
 
         public System.Windows.Media.Brush ImageMouseOver
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return (System.Windows.Media.Brush)GetValue(ImageMouseOverProperty); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetValue(ImageMouseOverProperty, value); }
         }
 
         public System.Windows.Media.Brush ImageDisabled
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return (System.Windows.Media.Brush)GetValue(ImageDisabledProperty); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetValue(ImageDisabledProperty, value); }
         }
 
         public System.Windows.Controls.Orientation Orientation
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return (System.Windows.Controls.Orientation)GetValue(OrientationProperty); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetValue(OrientationProperty, value); }
         }
         
@@ -76,17 +65,13 @@ namespace DSControlLibrary
         /// </summary>
         public double ImageWidth
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return (double)GetValue(ImageWidthProperty); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetValue(ImageWidthProperty, value); }            
         }
 
         public double ImageHeight
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return (double)GetValue(ImageHeightProperty); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetValue(ImageHeightProperty, value); }
         }
     }

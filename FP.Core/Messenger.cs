@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace FP.Core
 {
@@ -21,7 +20,6 @@ namespace FP.Core
         /// </summary>
         private readonly SubscriptionStore subscriptionStore;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Messenger()
         {
             subscriptionStore = new SubscriptionStore();
@@ -36,7 +34,6 @@ namespace FP.Core
         /// </summary>
         /// <param name="message">The event name or message identifier to listen for.</param>
         /// <param name="callback">The method to execute upon message receipt.</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Register(string message, Action callback)
         {
             RegisterCallback(message, callback, null);
@@ -50,7 +47,6 @@ namespace FP.Core
         /// <typeparam name="T">The type of the parameter expected by the callback.</typeparam>
         /// <param name="message">The event name or message identifier to listen for.</param>
         /// <param name="callback">The method to execute upon message receipt.</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Register<T>(string message, Action<T> callback)
         {
             RegisterCallback(message, callback, typeof(T));
@@ -64,7 +60,6 @@ namespace FP.Core
         /// <param name="message">The event name or message identifier.</param>
         /// <param name="callback">The callback delegate to be executed.</param>
         /// <param name="parameterType">The expected parameter type of the delegate, or null if none.</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void RegisterCallback(string message, Delegate callback, Type parameterType)
         {
             if (string.IsNullOrEmpty(message))
@@ -95,7 +90,6 @@ namespace FP.Core
         /// <param name="message">The event name or message identifier being evaluated.</param>
         /// <param name="parameterType">The expected parameter type of the incoming message.</param>
         [Conditional("DEBUG")]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void VerifyMessageType(string message, Type parameterType)
         {
             Type registeredType = null;
@@ -124,7 +118,6 @@ namespace FP.Core
         /// </summary>
         /// <param name="message">The event name or message identifier.</param>
         /// <param name="parameter">The data payload to pass to the subscribers.</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void NotifyColleagues(string message, object parameter)
         {
             Type registeredType;
@@ -166,7 +159,6 @@ namespace FP.Core
         /// How: Validates inputs, ensures no type mismatch exists for the message, retrieves valid handlers, and invokes them without parameters.
         /// </summary>
         /// <param name="message">The event name or message identifier.</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void NotifyColleagues(string message)
         {
             if (string.IsNullOrEmpty(message))
@@ -200,7 +192,6 @@ namespace FP.Core
         /// How: Directly invokes the provided delegate passing an empty array of parameters.
         /// </summary>
         /// <param name="callback">The delegate instance to execute.</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void InvokeWithoutParameter(Delegate callback)
         {
             // The array is empty because the stored delegate type is Action, which takes no
@@ -217,7 +208,6 @@ namespace FP.Core
         {
             private readonly Dictionary<string, List<WeakSubscription>> subscribers;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal SubscriptionStore()
             {
                 subscribers = new Dictionary<string, List<WeakSubscription>>();
@@ -232,7 +222,6 @@ namespace FP.Core
             /// <param name="target">The target object or instance containing the method.</param>
             /// <param name="method">The reflection method info to be invoked.</param>
             /// <param name="parameterType">The type of the parameter expected by the method, or null.</param>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal void AddSubscriber(string message, object target, MethodInfo method, Type parameterType)
             {
                 if (message == null)
@@ -267,7 +256,6 @@ namespace FP.Core
             /// </summary>
             /// <param name="message">The string identifier for the message.</param>
             /// <returns>A list of valid delegates subscribed to the message, or null if the message has no subscribers.</returns>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal List<Delegate> GetDelegates(string message)
             {
                 if (message == null)
@@ -332,7 +320,6 @@ namespace FP.Core
             /// <param name="message">The string identifier for the message.</param>
             /// <param name="parameterType">Outputs the expected parameter type.</param>
             /// <returns>True if the message has active subscribers, otherwise false.</returns>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal bool TryGetMessageType(string message, out Type parameterType)
             {
                 if (message == null)
@@ -368,7 +355,6 @@ namespace FP.Core
             private readonly MethodInfo method;
             private readonly WeakReference targetReference;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal WeakSubscription(object target, MethodInfo method, Type parameterType)
             {
                 // Target reference is null if it's a static method
@@ -402,7 +388,6 @@ namespace FP.Core
             /// How: For static methods, directly creates a delegate. For instance methods, attempts to resolve the weak reference target; returns null if the target has been garbage collected.
             /// </summary>
             /// <returns>The executable Delegate, or null if the target object was collected.</returns>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal Delegate CreateDelegate()
             {
                 if (targetReference == null)
@@ -433,12 +418,10 @@ namespace FP.Core
         {
             public object parameter;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public ParameterInvoker()
             {
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public void Invoke(Delegate action)
             {
                 // The payload is wrapped in a one-element array, so a null payload is still passed

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Security;
 using System.Security.Permissions;
 using System.Windows;
@@ -16,7 +15,6 @@ namespace FileManager
 	/// </summary>
 	public static class FileHandler
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Save(string fileName, StrokeCollection strokes, SaveFormat saveFormat)
 		{
 			// A null collection writes nothing, and any existing file is left as it was.
@@ -35,7 +33,6 @@ namespace FileManager
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SecurityCritical]
 		public static void Export(string fileName, FrameworkElement frameworkElement, ExportFormat exportFormat)
 		{
@@ -63,7 +60,6 @@ namespace FileManager
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SecurityPermission(SecurityAction.InheritanceDemand, UnmanagedCode = true)]
 		[SecurityPermission(SecurityAction.Demand, UnmanagedCode = true)]
 		public static void Export(string fileName, RenderTargetBitmap renderTargetBitmap, ExportFormat exportFormat)
@@ -90,7 +86,6 @@ namespace FileManager
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static StrokeCollection Open(string fileName)
 		{
 			StrokeCollection result;
@@ -114,7 +109,6 @@ namespace FileManager
 			return result;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SecurityPermission(SecurityAction.InheritanceDemand, UnmanagedCode = true)]
 		[SecurityPermission(SecurityAction.Demand, UnmanagedCode = true)]
 		private static void ExportElement(string fileName, FrameworkElement element, BitmapEncoder encoder)
@@ -134,7 +128,6 @@ namespace FileManager
 			FileHandler.SaveRenderTarget(fileName, renderTargetBitmap, encoder);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SecurityPermission(SecurityAction.InheritanceDemand, UnmanagedCode = true)]
 		[SecurityPermission(SecurityAction.Demand, UnmanagedCode = true)]
 		private static void SaveRenderTarget(string fileName, RenderTargetBitmap renderTargetBitmap, BitmapEncoder encoder)
@@ -151,7 +144,6 @@ namespace FileManager
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SecurityPermission(SecurityAction.InheritanceDemand, UnmanagedCode = true)]
 		[SecurityPermission(SecurityAction.Demand, UnmanagedCode = true)]
 		private static void SaveBitmapSource(string fileName, BitmapSource bitmapSource, BitmapEncoder encoder)
@@ -163,7 +155,6 @@ namespace FileManager
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SecurityPermission(SecurityAction.InheritanceDemand, UnmanagedCode = true)]
 		[SecurityPermission(SecurityAction.Demand, UnmanagedCode = true)]
 		public static void Export(string fileName, BitmapSource bitmapSource, ExportFormat exportFormat)

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
 namespace FileManager
@@ -11,22 +10,18 @@ namespace FileManager
 	[Serializable]
 	public class InvalidFileFormatException : Exception, ISerializable
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public InvalidFileFormatException()
 		{
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public InvalidFileFormatException(string message) : base(message)
 		{
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public InvalidFileFormatException(string message, Exception inner) : base(message, inner)
 		{
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected InvalidFileFormatException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}

@@ -1,12 +1,10 @@
 using System;
 using System.Windows.Data;
-using System.Runtime.CompilerServices;
 
 namespace DSControlLibrary.Converter
 {
     public class DoubleToInteger : System.Windows.Data.IValueConverter
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DoubleToInteger()
         {
         }
@@ -15,7 +13,6 @@ namespace DSControlLibrary.Converter
         /// Scales a fraction to a whole percentage, e.g. 0.25 becomes 25. Null or unparsable input
         /// gives 0.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             if (value == null)
@@ -37,7 +34,6 @@ namespace DSControlLibrary.Converter
         /// Reverses Convert, e.g. 25 becomes 0.25 as a float. The fallback 0 is a boxed int, not a
         /// float.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             if (value == null)

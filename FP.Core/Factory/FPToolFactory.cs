@@ -1,7 +1,6 @@
 using ValviTec.Core.Factory;
 using ValviTec.Data.Model.Tools;
 using System.Windows.Media;
-using System.Runtime.CompilerServices;
 
 namespace FP.Core.Factory
 {
@@ -17,7 +16,6 @@ namespace FP.Core.Factory
         /// How: Directly instantiates a new HighlighterTool object with no parameters.
         /// </summary>
         /// <returns>A new Tool instance representing a highlighter.</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override Tool CreateHighlighterTool()
         {
             // Each call returns a new instance, so callers never share one highlighter and changes
@@ -30,7 +28,6 @@ namespace FP.Core.Factory
         /// How: Directly instantiates a new red BrushTool object with fixed default settings.
         /// </summary>
         /// <returns>A new Tool instance representing a standard brush.</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override Tool CreateBrushTool()
         {
             // Built fresh on every call with the same fixed red starting settings, so a brush
@@ -43,7 +40,6 @@ namespace FP.Core.Factory
         /// How: Directly instantiates a new StrokeEraserTool object with no parameters.
         /// </summary>
         /// <returns>A new Tool instance representing a stroke eraser.</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override Tool CreateStrokeEraserTool()
         {
             return new StrokeEraserTool();
@@ -54,7 +50,6 @@ namespace FP.Core.Factory
         /// How: Directly instantiates a new PointEraserTool object with fixed default settings.
         /// </summary>
         /// <returns>A new Tool instance representing a point eraser.</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override Tool CreatePointEraserTool()
         {
             // A new eraser on every call, so each caller starts from these same fixed settings.
@@ -66,7 +61,6 @@ namespace FP.Core.Factory
         /// How: Directly instantiates a new ZoomTool object with no parameters.
         /// </summary>
         /// <returns>A new Tool instance representing the zoom tool.</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override Tool CreateZoomTool()
         {
             // A new instance on every call, so zoom state is never shared between callers.
@@ -78,7 +72,6 @@ namespace FP.Core.Factory
         /// How: Directly instantiates a new LassoSelectionTool object with no parameters.
         /// </summary>
         /// <returns>A new Tool instance representing the lasso selection tool.</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override Tool CreateLassoSelectionTool()
         {
             return new LassoSelectionTool();

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using ValviTec.Core.ViewModel;
-using System.Runtime.CompilerServices;
 
 namespace FP.Core.ViewModel
 {
@@ -18,7 +17,6 @@ namespace FP.Core.ViewModel
         /// <summary>
         /// Constructor
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ArtworkListViewModel()
         {
             artworks = new ObservableCollection<ArtworkViewModel>();
@@ -32,9 +30,7 @@ namespace FP.Core.ViewModel
         #region Property CurrentArtwork (ArtworkViewModel)
         public ArtworkViewModel CurrentArtwork
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return this.currentArtwork; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Null assignments are ignored, so the setter never clears CurrentArtwork and
@@ -51,7 +47,6 @@ namespace FP.Core.ViewModel
         #region Property Artworks
         public ObservableCollection<ArtworkViewModel> Artworks
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return artworks;
@@ -59,7 +54,6 @@ namespace FP.Core.ViewModel
         }
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void Init()
         {
             this.AddArtwork("default.png");
@@ -69,7 +63,6 @@ namespace FP.Core.ViewModel
         /// <summary>
         /// Each call appends one artwork whose FullPath is the given name.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddArtwork(string artworkName)
         {
             ArtworkViewModel _model = new ArtworkViewModel();
@@ -86,7 +79,6 @@ namespace FP.Core.ViewModel
         #endregion
 
         #region Create a new document and purge the existing artworks.
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CreateNewArtwork(string fileName)
         {
             // Remove all preexisting artworks
@@ -104,7 +96,6 @@ namespace FP.Core.ViewModel
         /// Open the specified file.
         /// </summary>
         /// <param name="fileName">The file to open.</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Open(string fileName)
         {
             // The file is read before the existing artworks are cleared. If reading throws, the
@@ -126,7 +117,6 @@ namespace FP.Core.ViewModel
         /// Start a new drawing, replacing the existing artworks, unless the
         /// current one is an unmodified drawing that has not been saved.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CreateNewArtwork()
         {
             // Don't create if not modified and the file does not exist

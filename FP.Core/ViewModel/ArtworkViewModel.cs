@@ -6,7 +6,6 @@ using System.Windows.Media;
 using FileManager;
 using System.Windows.Media.Imaging;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace FP.Core.ViewModel
 {
@@ -24,7 +23,6 @@ namespace FP.Core.ViewModel
         /// <summary>
         /// Constructor
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ArtworkViewModel()
         {
             layerListViewModel = new LayerListViewModel();
@@ -37,9 +35,7 @@ namespace FP.Core.ViewModel
         /// </summary>
         public Artwork Artwork
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return this.artwork; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.artwork = value;
@@ -54,13 +50,11 @@ namespace FP.Core.ViewModel
         /// </summary>
         public LayerListViewModel LayerListViewModel
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return this.layerListViewModel; }
         }
         #endregion
 
         #region Add strokes to the active layer and mark the artwork as modified.
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CollectStroke(StrokeCollection strokes)
         {
             // The flag only ever goes from false to true here. Save is what resets it.
@@ -75,7 +69,6 @@ namespace FP.Core.ViewModel
 
         #region Remove strokes from the active layer.
         /// <param name="strokes"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveStrokes(StrokeCollection strokes)
         {
             if (this.Artwork.IsModified == false)
@@ -89,7 +82,6 @@ namespace FP.Core.ViewModel
         /// <summary>
         /// Save the strokes to disk
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Save(string fileName)
         {
             // FullPath and IsModified change only after the save returns, so if the save throws
@@ -103,7 +95,6 @@ namespace FP.Core.ViewModel
         /// <summary>
         /// Export the specified visual to an image file
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool Export(string exportFileName, ContainerVisual visual, ExportFormat exportFormat, Brush canvasBackground)
         {
             if (visual == null)
