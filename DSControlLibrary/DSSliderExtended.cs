@@ -132,7 +132,7 @@ namespace DSControlLibrary
 
         private static void OnMaxValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            DSSliderExtended foo = d as DSSliderExtended;
+            DSSliderExtended slider = d as DSSliderExtended;
             if (d == null)
             {
                 return;
@@ -146,20 +146,20 @@ namespace DSControlLibrary
 
             // displayText exists only after the template is applied. A MaxValue set before that
             // leaves MaxLength unchanged.
-            if (foo.displayText != null)
+            if (slider.displayText != null)
             {
                 // MaxLength comes from the digit count of the rounded maximum plus one for a
                 // decimal point. Example: MaxValue 250 gives 4. For ranges up to one the rounded
                 // maximum is 0 or 1, so 1 gives "100", that is 4.
                 int intMax = (int)Math.Round((double)e.NewValue, 0);
 
-                if (foo.MaxValue > 1)
+                if (slider.MaxValue > 1)
                 {
-                    foo.displayText.MaxLength = Math.Round((double)intMax, 0).ToString().Length + 1;
+                    slider.displayText.MaxLength = Math.Round((double)intMax, 0).ToString().Length + 1;
                 }
                 else
                 {
-                    foo.displayText.MaxLength = (intMax * 100).ToString().Length + 1;
+                    slider.displayText.MaxLength = (intMax * 100).ToString().Length + 1;
                 }
             }
         }
@@ -243,7 +243,7 @@ namespace DSControlLibrary
                 }
                 else if (this.mouseMoveVector.X < 0)
                 {
-                    this.decraseSliderValue(this.SteppingFactor);
+                    this.decreaseSliderValue(this.SteppingFactor);
                     return;
                 }
 
@@ -254,7 +254,7 @@ namespace DSControlLibrary
                 }
                 else if (this.mouseMoveVector.Y > 0)
                 {
-                    this.decraseSliderValue(this.SteppingFactor);
+                    this.decreaseSliderValue(this.SteppingFactor);
                     return;
                 }
             }
@@ -335,7 +335,7 @@ namespace DSControlLibrary
         /// A step that would go below MinValue is skipped entirely rather than clamped, so the
         /// value can stay above MinValue by less than one step.
         /// </summary>
-        private void decraseSliderValue(double d)
+        private void decreaseSliderValue(double d)
         {
             if ((this.CurrentValue - d) >= this.MinValue)
             {
@@ -386,21 +386,21 @@ namespace DSControlLibrary
 
         private static void Increase_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            DSSliderExtended app = sender as DSSliderExtended;
+            DSSliderExtended slider = sender as DSSliderExtended;
 
-            if (app != null)
+            if (slider != null)
             {
-                app.increaseSliderValue(app.SteppingFactor);
+                slider.increaseSliderValue(slider.SteppingFactor);
             }
         }
 
         private static void Decrease_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            DSSliderExtended app = sender as DSSliderExtended;
+            DSSliderExtended slider = sender as DSSliderExtended;
 
-            if (app != null)
+            if (slider != null)
             {
-                app.decraseSliderValue(app.SteppingFactor);
+                slider.decreaseSliderValue(slider.SteppingFactor);
             }
         }
 
@@ -530,9 +530,9 @@ namespace DSControlLibrary
 
                         if (this.CurrentValue != cur)
                         {
-                            int pat = displayText.CaretIndex;
+                            int caretIndex = displayText.CaretIndex;
                             this.CurrentValue = this.MaxValue > 1 ? cur : cur / 100;
-                            displayText.CaretIndex = pat + origin.Length;
+                            displayText.CaretIndex = caretIndex + origin.Length;
                             e.CancelCommand();
                             return;
                         }
@@ -638,9 +638,9 @@ namespace DSControlLibrary
                     // Setting CurrentValue can rewrite the box text through the template, which
                     // moves the caret. The caret is put back just past the inserted text, and the
                     // input is marked handled so it is not inserted a second time.
-                    int pat = displayText.CaretIndex;
+                    int caretIndex = displayText.CaretIndex;
                     this.CurrentValue = this.MaxValue > 1 ? Convert.ToDouble(cur) : Convert.ToDouble(cur) / 100;
-                    displayText.CaretIndex = pat + e.Text.Length;
+                    displayText.CaretIndex = caretIndex + e.Text.Length;
                     e.Handled = true;
                 }
                 else
