@@ -53,9 +53,9 @@ namespace Export.Control
         {
             InitializeComponent();
             //Cropping commands
-            CommandBindings.Add(new CommandBinding(CropCommands.Crop, handlecropCommand, handletbuttoncCanExecute));
-            CommandBindings.Add(new CommandBinding(CropCommands.Reset, handleResetCommand, handletbuttoncReleaseCanExecute));
-            CommandBindings.Add(new CommandBinding(CropCommands.Edit, handlecropCommandeditupdate, handletbuttoncReleaseaCanExecute));
+            CommandBindings.Add(new CommandBinding(CropCommands.Crop, handleCropCommand, handleCropCanExecute));
+            CommandBindings.Add(new CommandBinding(CropCommands.Reset, handleResetCommand, handleResetCanExecute));
+            CommandBindings.Add(new CommandBinding(CropCommands.Edit, handleEditCommand, handleEditCanExecute));
         }
 
         private CroppingAdorner GetAdorner()
@@ -87,34 +87,34 @@ namespace Export.Control
             }
         }
 
-        private void handlecropCommand(Object e, ExecutedRoutedEventArgs o)
+        private void handleCropCommand(object sender, ExecutedRoutedEventArgs e)
         {
           ShowCroppedImage();
           CropCommand = CropCommands.Edit;
         }
 
-        private void handletbuttoncCanExecute(Object e, CanExecuteRoutedEventArgs o)
+        private void handleCropCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-          o.CanExecute = CropState == CropState.Cropped;
+          e.CanExecute = CropState == CropState.Cropped;
         }
 
-        private void handleResetCommand(Object e, ExecutedRoutedEventArgs o)
+        private void handleResetCommand(object sender, ExecutedRoutedEventArgs e)
         {
           Reset();
           CropCommand = CropCommands.Crop;
         }
 
-        private void handletbuttoncReleaseCanExecute(Object e, CanExecuteRoutedEventArgs o)
+        private void handleResetCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-          o.CanExecute = CropState == CropState.Previewing || CropState == CropState.Cropped;
+          e.CanExecute = CropState == CropState.Previewing || CropState == CropState.Cropped;
         }
 
-        private void handletbuttoncReleaseaCanExecute(Object e, CanExecuteRoutedEventArgs o)
+        private void handleEditCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-          o.CanExecute = CropState == CropState.Previewing;
+          e.CanExecute = CropState == CropState.Previewing;
         }
 
-        private void handlecropCommandeditupdate(Object e, ExecutedRoutedEventArgs o)
+        private void handleEditCommand(object sender, ExecutedRoutedEventArgs e)
         {
             EditCrop();
             CropCommand = CropCommands.Crop;
@@ -144,8 +144,8 @@ namespace Export.Control
                 return;
             }
 
-            double num7 = image.Height;
-            double num8 = image.Width;
+            double imageHeight = image.Height;
+            double imageWidth = image.Width;
             cropControl.ImageToCrop.Width = Double.NaN;
             cropControl.ImageToCrop.Height = Double.NaN;
 
@@ -188,8 +188,8 @@ namespace Export.Control
             }
             else
             {
-                cropControl.ImageToCrop.Width = num8;
-                cropControl.ImageToCrop.Height = num7;
+                cropControl.ImageToCrop.Width = imageWidth;
+                cropControl.ImageToCrop.Height = imageHeight;
             }
         }
 
@@ -313,52 +313,52 @@ namespace Export.Control
             }
         }
 
-        private static void OnCroppedAreaTopChanged(DependencyObject e, DependencyPropertyChangedEventArgs o)
+        private static void OnCroppedAreaTopChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            CropControl cropControl = e as CropControl;
+            CropControl cropControl = o as CropControl;
             if (cropControl.GetAdorner() == null)
             {
                 return;
             }
-            Point newPosition = new Point(cropControl.GetAdorner().ClippingRectangle.Left, (Double)o.NewValue);
+            Point newPosition = new Point(cropControl.GetAdorner().ClippingRectangle.Left, (Double)e.NewValue);
             cropControl.GetAdorner().MoveSelection(newPosition);
         }
 
-        private static void OnCroppedAreaLeftChanged(DependencyObject e, DependencyPropertyChangedEventArgs o)
+        private static void OnCroppedAreaLeftChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            CropControl cropControl = e as CropControl;
+            CropControl cropControl = o as CropControl;
             if (cropControl.GetAdorner() == null)
             {
                 return;
             }
-            Point newPosition = new Point((Double)o.NewValue, cropControl.GetAdorner().ClippingRectangle.Top);
+            Point newPosition = new Point((Double)e.NewValue, cropControl.GetAdorner().ClippingRectangle.Top);
             cropControl.GetAdorner().MoveSelection(newPosition);
         }
 
-        private static void OnCroppedAreaHeightChanged(DependencyObject e, DependencyPropertyChangedEventArgs o)
+        private static void OnCroppedAreaHeightChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            CropControl cropControl = e as CropControl;
+            CropControl cropControl = o as CropControl;
             if (cropControl.GetAdorner() == null)
             {
                 return;
             }
-            if ((Double)o.NewValue > 0)
+            if ((Double)e.NewValue > 0)
             {
-                Size newAreaSize = new Size(cropControl.GetAdorner().ClippingRectangle.Width, (Double)o.NewValue);
+                Size newAreaSize = new Size(cropControl.GetAdorner().ClippingRectangle.Width, (Double)e.NewValue);
                 cropControl.GetAdorner().SetSelectionSize(newAreaSize);
             }
         }
 
-        private static void OnCroppedAreaWidthChanged(DependencyObject e, DependencyPropertyChangedEventArgs o)
+        private static void OnCroppedAreaWidthChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            CropControl cropControl = e as CropControl;
+            CropControl cropControl = o as CropControl;
             if (cropControl.GetAdorner() == null)
             {
                 return;
             }
-            if ((Double)o.NewValue > 0)
+            if ((Double)e.NewValue > 0)
             {
-                Size newAreaSize = new Size((Double)o.NewValue, cropControl.GetAdorner().ClippingRectangle.Height);
+                Size newAreaSize = new Size((Double)e.NewValue, cropControl.GetAdorner().ClippingRectangle.Height);
                 cropControl.GetAdorner().SetSelectionSize(newAreaSize);
             }
         }
@@ -411,7 +411,7 @@ namespace Export.Control
             }
         }
 
-        private void OnImageMouseUp(Object e, MouseButtonEventArgs o)
+        private void OnImageMouseUp(object sender, MouseButtonEventArgs e)
         {
             if (ImageToCrop.IsMouseCaptured)
             {
@@ -473,12 +473,12 @@ namespace Export.Control
             croppingAdorner.CropChanged += new RoutedEventHandler(OnCropChanged);
             adornedElement = element;
             dummyCanvas.Visibility = Visibility.Visible;
-            Double num = ImageToCrop.ActualHeight * 20 / Image.Height;
-            Double num2 = ImageToCrop.ActualWidth * 20 / Image.Width;
-            MinCropWidth = num2;
-            MinCropHeight = num;
-            croppingAdorner.MinCropWidth = num2;
-            croppingAdorner.MinCropHeight = num;
+            Double minCropHeight = ImageToCrop.ActualHeight * 20 / Image.Height;
+            Double minCropWidth = ImageToCrop.ActualWidth * 20 / Image.Width;
+            MinCropWidth = minCropWidth;
+            MinCropHeight = minCropHeight;
+            croppingAdorner.MinCropWidth = minCropWidth;
+            croppingAdorner.MinCropHeight = minCropHeight;
         }
 
         private void OnCropChanged(object sender, RoutedEventArgs e)

@@ -37,7 +37,7 @@ namespace Export.View
             {
                 // Handlers are registered only if a view model is already the DataContext at load
                 // time; with none, these messages are never handled by this view.
-                ExportViewModel.Messenger.Register(Message.ShowExportArtworkDialog.ToString(), new Action(this.ShowExportArworkDialog));
+                ExportViewModel.Messenger.Register(Message.ShowExportArtworkDialog.ToString(), new Action(this.ShowExportArtworkDialog));
                 ExportViewModel.Messenger.Register(Message.ShowUnauthorizedAccessDialog.ToString(), new Action(this.ShowUnauthorizedAccessDialog));
                 ExportViewModel.Messenger.Register(Message.CloseWindow.ToString(), new Action(this.CloseWindow));
                 ExportViewModel.Messenger.Register(Message.ShowSavedFile.ToString(), new Action(this.ShowSavedFile));
@@ -91,7 +91,7 @@ namespace Export.View
             System.Diagnostics.Process.Start("explorer", "/Select,\"" + fileName + "\"")?.Dispose();
         }
 
-        public void ShowExportArworkDialog()
+        public void ShowExportArtworkDialog()
         {
             // Create SaveFileDialog 
             Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();

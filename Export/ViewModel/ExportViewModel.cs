@@ -31,9 +31,9 @@ namespace Export.ViewModel
 
         private RelayCommand _exportCommand;
 
-        private double _oldCropToolHeight;
+        private double _cropToolHeight;
 
-        private double _oldCropToolWidth;
+        private double _cropToolWidth;
 
         private Messenger _messenger;
         #endregion
@@ -216,10 +216,10 @@ namespace Export.ViewModel
         {
             // Set by CreateImageForCropping to the rendered bitmap height, the scale against which
             // crop area values are measured.
-            get { return _oldCropToolHeight; }
+            get { return _cropToolHeight; }
             set 
             {
-                _oldCropToolHeight = value;
+                _cropToolHeight = value;
                 OnPropertyChanged(Constants.CROPPED_AREA_TOP);
                 OnPropertyChanged(Constants.CROP_TOOL_HEIGHT);
             }
@@ -227,10 +227,10 @@ namespace Export.ViewModel
 
         public double CropToolWidth
         {
-            get { return _oldCropToolWidth; }
+            get { return _cropToolWidth; }
             set
             {
-                _oldCropToolWidth = value;
+                _cropToolWidth = value;
                 OnPropertyChanged(Constants.CROPPED_AREA_LEFT);
                 OnPropertyChanged(Constants.CROP_TOOL_WIDTH);
             }
@@ -319,12 +319,11 @@ namespace Export.ViewModel
             // Bounds may start at negative coordinates when strokes run past the top or left edge.
             System.Windows.Rect rect = Strokes.GetBounds();
 
-            // The bitmap spans from the origin to the far edge of the strokes; the names are
-            // swapped but the first value passed is the width, so the size comes out right.
-            int height = (int)(rect.Width + rect.X);
-            int width = (int)(rect.Height + rect.Y);
+            // The bitmap spans from the origin to the far edge of the strokes.
+            int width = (int)(rect.Width + rect.X);
+            int height = (int)(rect.Height + rect.Y);
 
-            strokesBitmap = new System.Windows.Media.Imaging.RenderTargetBitmap(height, width, 96.0, 96.0, PixelFormats.Pbgra32);
+            strokesBitmap = new System.Windows.Media.Imaging.RenderTargetBitmap(width, height, 96.0, 96.0, PixelFormats.Pbgra32);
             System.Windows.Media.DrawingVisual drawingVisual = new System.Windows.Media.DrawingVisual();
             System.Windows.Media.DrawingContext drawingContext = drawingVisual.RenderOpen();
 
@@ -401,8 +400,8 @@ namespace Export.ViewModel
 
             // Fills the backing fields directly so no change notification is raised before the
             // view is bound.
-            _oldCropToolHeight = backgroundBitmap.Height;
-            _oldCropToolWidth = backgroundBitmap.Width;
+            _cropToolHeight = backgroundBitmap.Height;
+            _cropToolWidth = backgroundBitmap.Width;
 
             return backgroundBitmap;
         }
@@ -418,14 +417,14 @@ namespace Export.ViewModel
 
             // The crop tool size recorded when the preview was rendered, used as the scale for the
             // crop offsets.
-            System.Windows.Size image1Size = new System.Windows.Size(_oldCropToolWidth, _oldCropToolHeight);
+            System.Windows.Size cropToolSize = new System.Windows.Size(_cropToolWidth, _cropToolHeight);
             System.Windows.Rect rect = new System.Windows.Rect(
                 0, 0, _image.Width, _image.Height);
 
             // Offset scaled from crop tool units to image pixels, e.g. image 400 wide, tool 400,
             // left 50 gives 50.
-            rect.X = rect.Width * CroppedAreaLeft / image1Size.Width;
-            rect.Y = rect.Height * CroppedAreaTop / image1Size.Height;
+            rect.X = rect.Width * CroppedAreaLeft / cropToolSize.Width;
+            rect.Y = rect.Height * CroppedAreaTop / cropToolSize.Height;
 
             System.Windows.Int32Rect cropRect = new System.Windows.Int32Rect( 
                 (int) Math.Floor(rect.Left), (int)Math.Floor(rect.Top),
