@@ -19,7 +19,7 @@ namespace FP.Core.Properties {
         ///   Returns the cached ResourceManager instance used by this class.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static System.Resources.ResourceManager ResourceManagerInstance {
+        internal static System.Resources.ResourceManager ResourceManager {
             get {
                 if (((resourceMan == null))) {
                     System.Resources.ResourceManager temp = new System.Resources.ResourceManager("FP.Core.Properties.Resources", typeof(Resources).Assembly);

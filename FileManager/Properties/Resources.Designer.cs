@@ -19,7 +19,7 @@ namespace FileManager.Properties
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
-		internal static ResourceManager ResourceManagerInstance
+		internal static ResourceManager ResourceManager
 		{
 			get
 			{
@@ -33,7 +33,7 @@ namespace FileManager.Properties
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
-		internal static CultureInfo ResourceCulture
+		internal static CultureInfo Culture
 		{
 			get
 			{

@@ -231,8 +231,8 @@ namespace MruDocumentManager.ViewModel
         [System.Diagnostics.DebuggerStepThrough]
         public void VerifyPropertyName(string propertyName)
         {
-            var myType = TypeDescriptor.GetProperties(this)[propertyName];
-            if (myType == null)
+            var propertyDescriptor = TypeDescriptor.GetProperties(this)[propertyName];
+            if (propertyDescriptor == null)
             {
                 string msg = "Invalid property name: " + propertyName;
                 System.Diagnostics.Debug.Fail(msg);
