@@ -155,7 +155,7 @@ namespace DSControlLibrary
 
                 if (slider.MaxValue > 1)
                 {
-                    slider.displayText.MaxLength = Math.Round((double)intMax, 0).ToString().Length + 1;
+                    slider.displayText.MaxLength = intMax.ToString().Length + 1;
                 }
                 else
                 {
@@ -465,7 +465,7 @@ namespace DSControlLibrary
                     // cur is in entry units. For ranges up to one it is divided by 100, so typing
                     // 45 sets 0.45. The comparison above is against the raw entry, so with
                     // percentages it rarely matches and the value is simply set again.
-                    this.CurrentValue = this.MaxValue > 1 ? Convert.ToDouble(cur) : Convert.ToDouble(cur) / 100;
+                    this.CurrentValue = this.MaxValue > 1 ? cur : cur / 100;
                 }
             }
         }
@@ -545,8 +545,7 @@ namespace DSControlLibrary
 
                             if (Double.TryParse(temptext, out temp))
                             {
-                                double dtemp = this.roundingInvalidString(temp);
-                                this.displayTextInvalid = dtemp;
+                                this.displayTextInvalid = this.roundingInvalidString(temp);
                             }
                         }
                     }
@@ -568,18 +567,16 @@ namespace DSControlLibrary
             double d;
             if (Double.TryParse(str, out d))
             {
-                double cur = d;
-
                 if (this.MaxValue > 1)
                 {
-                    if (cur >= this.MinValue && cur <= this.MaxValue)
+                    if (d >= this.MinValue && d <= this.MaxValue)
                     {
                         return true;
                     }
                 }
                 else
                 {
-                    if (cur >= this.MinValue * 100 && cur <= this.MaxValue * 100)
+                    if (d >= this.MinValue * 100 && d <= this.MaxValue * 100)
                     {
                         return true;
                     }
@@ -639,7 +636,7 @@ namespace DSControlLibrary
                     // moves the caret. The caret is put back just past the inserted text, and the
                     // input is marked handled so it is not inserted a second time.
                     int caretIndex = displayText.CaretIndex;
-                    this.CurrentValue = this.MaxValue > 1 ? Convert.ToDouble(cur) : Convert.ToDouble(cur) / 100;
+                    this.CurrentValue = this.MaxValue > 1 ? cur : cur / 100;
                     displayText.CaretIndex = caretIndex + e.Text.Length;
                     e.Handled = true;
                 }
@@ -660,8 +657,7 @@ namespace DSControlLibrary
                     // apply it. The keystroke itself is not blocked.
                     if (Double.TryParse(temptext, out temp))
                     {
-                        double dtemp = this.roundingInvalidString(temp);
-                        this.displayTextInvalid = dtemp;
+                        this.displayTextInvalid = this.roundingInvalidString(temp);
                     }
                 }
             }

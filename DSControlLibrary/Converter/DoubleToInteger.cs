@@ -43,7 +43,7 @@ namespace DSControlLibrary.Converter
             double dValue;
             if (double.TryParse(value.ToString(), out dValue))
             {
-                return (float)(dValue / (double)(100));
+                return (float)(dValue / 100);
             }
             return 0;
         }
