@@ -520,15 +520,11 @@ namespace Export.Control
 
         private ImageSource CreateCroppedImage()
         {
-            double left = CroppedAreaLeft;
-            double top = CroppedAreaTop;
-            double height = CroppedAreaHeight;
-            double width = CroppedAreaWidth;
             BitmapSource bitmap = (BitmapSource)Image;
-            width = bitmap.PixelWidth * CroppedAreaWidth / CropToolWidth;
-            height = bitmap.PixelHeight * CroppedAreaHeight / CropToolHeight;
-            left = bitmap.PixelWidth * CroppedAreaLeft / CropToolWidth;
-            top = bitmap.PixelHeight * CroppedAreaTop / CropToolHeight;
+            double width = bitmap.PixelWidth * CroppedAreaWidth / CropToolWidth;
+            double height = bitmap.PixelHeight * CroppedAreaHeight / CropToolHeight;
+            double left = bitmap.PixelWidth * CroppedAreaLeft / CropToolWidth;
+            double top = bitmap.PixelHeight * CroppedAreaTop / CropToolHeight;
             Int32Rect rect = new Int32Rect((Int32)left, (Int32)top, (Int32)width, (Int32)height);
             if (rect.Width + rect.X > bitmap.PixelWidth)
             {

@@ -120,7 +120,7 @@ namespace Export.View
             bool? result = dlg.ShowDialog();
 
             // Process save file dialog box results 
-            if (result == true && result!=null)
+            if (result == true)
             {
                 // Save document 
                 ExportViewModel.ExportFileName = dlg.FileName;

@@ -456,16 +456,12 @@ namespace Export.ViewModel
                 // because the size depends only on the strokes.
                 if (IsTransparencySupported)
                 {
-                    System.Windows.Controls.Image transparentImage = new System.Windows.Controls.Image();
-                    transparentImage.Source = CreateImageForCropping(true);
-                    transparentImage.Source = new System.Windows.Media.Imaging.CroppedBitmap((System.Windows.Media.Imaging.BitmapSource)transparentImage.Source, cropRect);
-                    FileHandler.Export(ExportFileName, (System.Windows.Media.Imaging.BitmapSource)transparentImage.Source, ExportFormat);
+                    System.Windows.Media.Imaging.BitmapSource transparentImage = (System.Windows.Media.Imaging.BitmapSource)CreateImageForCropping(true);
+                    FileHandler.Export(ExportFileName, new System.Windows.Media.Imaging.CroppedBitmap(transparentImage, cropRect), ExportFormat);
                 }
                 else
                 {
-                    System.Windows.Controls.Image croppedImage = new System.Windows.Controls.Image();
-                    croppedImage.Source = new System.Windows.Media.Imaging.CroppedBitmap((System.Windows.Media.Imaging.BitmapSource)_image, cropRect);
-                    FileHandler.Export(ExportFileName, (System.Windows.Media.Imaging.BitmapSource)croppedImage.Source, ExportFormat);
+                    FileHandler.Export(ExportFileName, new System.Windows.Media.Imaging.CroppedBitmap((System.Windows.Media.Imaging.BitmapSource)_image, cropRect), ExportFormat);
                 }
             }
             catch (UnauthorizedAccessException)
