@@ -127,7 +127,7 @@ namespace FP.Core
             invoker.parameter = parameter;
             if (string.IsNullOrEmpty(message))
             {
-                throw new ArgumentException("message must not be empty".ToString(System.Globalization.CultureInfo.InvariantCulture));
+                throw new ArgumentException("message must not be empty");
             }
 
             // Only the first stored subscription's type is checked. If that subscription was

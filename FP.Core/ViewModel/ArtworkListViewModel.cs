@@ -19,7 +19,6 @@ namespace FP.Core.ViewModel
         /// </summary>
         public ArtworkListViewModel()
         {
-            artworks = new ObservableCollection<ArtworkViewModel>();
             this.artworks = new ObservableCollection<ArtworkViewModel>();
 
             this.Init();
@@ -65,9 +64,6 @@ namespace FP.Core.ViewModel
         /// </summary>
         private void AddArtwork(string artworkName)
         {
-            ArtworkViewModel _model = new ArtworkViewModel();
-            _model.Artwork.FullPath = artworkName;
-
             // Add only one Artwork
             this.Artworks.Add(
                 new ArtworkViewModel()

@@ -105,10 +105,9 @@ namespace FP.Core.ViewModel
                 // The "Name - " prefix appears only when the artwork's file exists on disk; an
                 // unsaved artwork shows just the app name. Modified "Sketch" gives "Sketch* - "
                 // plus the app name.
-                var title = (File.Exists(ArtworkSectionViewModel.ArtworkListViewModel.CurrentArtwork.Artwork.FullPath)
+                return (File.Exists(ArtworkSectionViewModel.ArtworkListViewModel.CurrentArtwork.Artwork.FullPath)
                      ? ArtworkSectionViewModel.ArtworkListViewModel.CurrentArtwork.Artwork.Name + (ArtworkSectionViewModel.ArtworkListViewModel.CurrentArtwork.Artwork.IsModified ? "*" : "") + " - "
                      : "") + "Contoso Arts";
-                return title;
             }
         }
 
