@@ -88,14 +88,12 @@ namespace FileManager
 
 		public static StrokeCollection Open(string fileName)
 		{
-			StrokeCollection result;
 			using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
 			{
-				StrokeCollection strokeCollection = null;
 				try
 				{
 					// Reads the entire stream as ISF data.
-					strokeCollection = new StrokeCollection(fileStream);
+					return new StrokeCollection(fileStream);
 				}
 				catch (ArgumentException ex)
 				{
@@ -104,9 +102,7 @@ namespace FileManager
 					// becomes InvalidFileFormatException.
 					throw new InvalidFileFormatException("Invalid file format. StrokeCollection text: " + ex.Message, ex);
 				}
-				result = strokeCollection;
 			}
-			return result;
 		}
 
 		[SecurityPermission(SecurityAction.InheritanceDemand, UnmanagedCode = true)]
@@ -119,8 +115,8 @@ namespace FileManager
 			int width = (int)element.ActualWidth;
 			// Measure and Arrange at the truncated size so the element is laid out at the origin
 			// before rendering, and any offset from its parent does not shift the image.
-			element.Measure(new Size((double)width, (double)height));
-			element.Arrange(new Rect(default(Point), new Point((double)width, (double)height)));
+			element.Measure(new Size(width, height));
+			element.Arrange(new Rect(default(Point), new Point(width, height)));
 			// 96 DPI makes one device-independent unit equal one pixel. Pbgra32 keeps the alpha
 			// channel for PNG output.
 			RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap(width, height, 96.0, 96.0, PixelFormats.Pbgra32);
@@ -134,8 +130,7 @@ namespace FileManager
 		{
 			// An encoder can only be saved once, so every call must pass a new encoder; every
 			// caller creates one per call.
-			BitmapFrame item = BitmapFrame.Create(renderTargetBitmap);
-			encoder.Frames.Add(item);
+			encoder.Frames.Add(BitmapFrame.Create(renderTargetBitmap));
 			// File.Create truncates an existing file. If encoding fails, the file is left empty or
 			// partial.
 			using (FileStream fileStream = File.Create(fileName))
