@@ -294,7 +294,7 @@ namespace ValviTec.Core.ViewModel
             {
                 // This is true only for a sized tool other than the stroke eraser, matching the
                 // case the Size setter ignores.
-                return (this.SelectedTool is ISize) && (this.SelectedTool != this.StrokeEraserTool) && (this.SelectedTool is ISize);
+                return (this.SelectedTool is ISize) && (this.SelectedTool != this.StrokeEraserTool);
             }
         }
 
@@ -334,7 +334,7 @@ namespace ValviTec.Core.ViewModel
         {
             get
             {
-                return (this.SelectedTool is ISize) && (this.SelectedTool != this.StrokeEraserTool) && (this.SelectedTool is ISize);
+                return (this.SelectedTool is ISize) && (this.SelectedTool != this.StrokeEraserTool);
             }
         }
 
@@ -385,7 +385,7 @@ namespace ValviTec.Core.ViewModel
 
         private void SelectToolColor(Color color)
         {
-            this.Color = (Color)color;
+            this.Color = color;
         }
 
         /// <summary>
