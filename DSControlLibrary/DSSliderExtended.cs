@@ -212,7 +212,7 @@ namespace DSControlLibrary
                 // provide two-clicks for text edit option to fulfill WCAG requirement
                 if (e.ClickCount == 1 && tempMousePosition.Equals(mouseMovePosition))
                 {
-                    this.isKeyboardInput();
+                    this.beginKeyboardInput();
                     displayText.Focus();
                 }
             }
@@ -295,7 +295,7 @@ namespace DSControlLibrary
 
                 if (isEqualPositionStylus(currentpoint, stylusPosition))
                 {
-                    this.isKeyboardInput();
+                    this.beginKeyboardInput();
                     displayText.Focus();
                 }
 
@@ -424,8 +424,8 @@ namespace DSControlLibrary
         {
             base.OnApplyTemplate();
 
-            // The handlers below rely on both parts. Without PART_TextBlock, notKeyboardInput and
-            // isKeyboardInput fail.
+            // The handlers below rely on both parts. Without PART_TextBlock, endKeyboardInput and
+            // beginKeyboardInput fail.
             displayText = this.GetTemplateChild("PART_TextBox") as TextBox;
 
             if (displayText != null)
@@ -474,12 +474,12 @@ namespace DSControlLibrary
         {
             base.OnMouseDown(e);
             // Any press on the control ends text entry first. A click then reopens it on release.
-            this.notKeyboardInput();
+            this.endKeyboardInput();
         }
 
         private void DisplayText_LostFocus(object sender, RoutedEventArgs e)
         {
-            this.notKeyboardInput();
+            this.endKeyboardInput();
         }
 
         /// <summary>
@@ -653,7 +653,7 @@ namespace DSControlLibrary
                 {
                     double temp;
 
-                    // Out of range but numeric: the clamped limit is kept so notKeyboardInput can
+                    // Out of range but numeric: the clamped limit is kept so endKeyboardInput can
                     // apply it. The keystroke itself is not blocked.
                     if (Double.TryParse(temptext, out temp))
                     {
@@ -674,12 +674,12 @@ namespace DSControlLibrary
             {
                 if (e.OldFocus != displayText)
                 {
-                    this.isKeyboardInput();
+                    this.beginKeyboardInput();
                     displayText.Focus();
                 }
                 else
                 {
-                    this.notKeyboardInput();
+                    this.endKeyboardInput();
                 }
             }
         }
@@ -695,7 +695,7 @@ namespace DSControlLibrary
 
             if (e.Key == Key.Escape || e.Key == Key.Return)
             {
-                this.notKeyboardInput();
+                this.endKeyboardInput();
                 e.Handled = true;
             }
 
@@ -718,10 +718,10 @@ namespace DSControlLibrary
 
         private void displayText_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            this.notKeyboardInput();
+            this.endKeyboardInput();
         }
 
-        private void notKeyboardInput()
+        private void endKeyboardInput()
         {
             displayTextBlock.Visibility = Visibility.Visible;
             displayText.Visibility = Visibility.Hidden;
@@ -744,7 +744,7 @@ namespace DSControlLibrary
             displayText.Text = displayTextBlock.Text;
         }
 
-        private void isKeyboardInput()
+        private void beginKeyboardInput()
         {
             // SelectAll lets the first keystroke replace the whole shown value.
             displayTextBlock.Visibility = Visibility.Hidden;
@@ -771,7 +771,7 @@ namespace DSControlLibrary
         /// <summary>
         /// Clamps an out-of-range typed or pasted number to the nearest limit, in entry units:
         /// percent when MaxValue is at most 1. A value strictly inside the range returns 0, which
-        /// notKeyboardInput reads as "nothing to apply", so a limit of exactly 0 is also never
+        /// endKeyboardInput reads as "nothing to apply", so a limit of exactly 0 is also never
         /// applied this way. Example: MaxValue 0.5, typed 80 gives 50.
         /// </summary>
         private double roundingInvalidString(double d)
